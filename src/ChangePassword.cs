@@ -64,6 +64,7 @@ public class ChangePassword : MonoBehaviour {
 		if(result)
 		{
 			GameManager.AddPopupMessage (message);
+			GameManager.Password = m_Password.GetComponent<UIInput>().value;
 			GameObject.Find("blackTransparent").GetComponent<TweenAlpha>().PlayReverse();
 			GameObject.Find("ChangePassForm").GetComponent<TweenScale>().PlayReverse();
             Loader.SetActive(false);

@@ -22,7 +22,7 @@ public class GameManager : MonoBehaviour
 	public static  bool isLoginTab = false;
 
 	//public file names
-	public static string baseURL = "https://spinrewards.example/app/Api/";
+	public static string baseURL = PlayerPrefs.GetString("baseURL", "https://spinrewards.example/app/Api/");
 	public static string userRegisterURL = baseURL + "userregister.php";
 	public static string dailySpinURL = baseURL + "spin.php";
 	public static string monthlyRewardURL = baseURL + "getmonthlyreward.php";

@@ -33,6 +33,7 @@ public class GeneralFunctions : MonoBehaviour {
             dailySpinPanel.SetActive(false);
             monthalySpinPanel.SetActive(true);
 			FlurryScript.intance.LogEvent("MonthlySpin_Button_Click");
+            monthalySpinPanel.GetComponentInChildren<SpinWheelMonthly>().FireMonthlyWebService();
 		}
     }
 
