@@ -15,7 +15,9 @@ using Object = UnityEngine.Object;
 
 public class Host : IDisposable
 {
-	readonly GameServer server = new GameServer();
+	// One port for the process: GameManager makes its URLs once, from the setting.
+	static int port;
+	public readonly GameServer server = new GameServer(port);
 	string scene;
 
 	public Host()
@@ -26,9 +28,8 @@ public class Host : IDisposable
 		FB.LogOut();
 		FirebaseMessaging.TokenReceived = null;
 		FirebaseMessaging.MessageReceived = null;
+		port = server.port;
 		PlayerPrefs.SetString("baseURL", server.url);
-		// The game's statics as at launch, now that the setting points at the server.
-		typeof(GameManager).TypeInitializer.Invoke(null, null);
 		BuildKept();
 		SceneManager.sceneLoaded = Build;
 		SceneManager.LoadScene("Home");

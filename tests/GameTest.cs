@@ -16,6 +16,8 @@ public abstract class GameTest : IDisposable
 	{
 		Console.SetOut(output);
 		host = new Host();
+		// The flags that the game changes, as at launch: the tests start it again in one process.
+		GameManager.isCheck = GameManager.isGamePaused = GameManager.isLoginTab = GameManager.isRated = false;
 	}
 
 	public void Dispose()

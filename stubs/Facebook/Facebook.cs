@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK, a sign-in service: a login signs in the account that the host set
-// as the device's (none: the login is cancelled), and "/me" answers with that account.
+// as the device's (none: the login is cancelled), and "/me" answers with that account. Each
+// answer comes at the next frame, as the service's answers come later.
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -45,7 +46,8 @@ namespace Facebook.Unity
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			AccessToken.CurrentAccessToken = deviceAccount == null ? null : new AccessToken { UserId = deviceAccount[0], Permissions = permissions };
-			callback(new Result { RawResult = IsLoggedIn ? "{}" : "{\"cancelled\":true}" });
+			string reply = IsLoggedIn ? "{}" : "{\"cancelled\":true}";
+			UnityEngine.Engine.Later(0, () => callback(new Result { RawResult = reply }));
 		}
 
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }
@@ -60,7 +62,7 @@ namespace Facebook.Unity
 				me["last_name"] = deviceAccount[2];
 				me["email"] = deviceAccount[3];
 			}
-			callback(new Result { RawResult = JsonSerializer.Serialize(me) });
+			UnityEngine.Engine.Later(0, () => callback(new Result { RawResult = JsonSerializer.Serialize(me) }));
 		}
 	}
 }

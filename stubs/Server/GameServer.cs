@@ -20,17 +20,23 @@ public class GameServer : IDisposable
 
 	public const int spinsPerDay = 15;
 	public float perSpinReward = 0.25f, monthlyReward = 2f;
+	public readonly int port;
 	public readonly string url;
 	readonly HttpListener listener = new HttpListener();
 	readonly List<User> users = new List<User>();
 	readonly Random random = new Random();
 
-	public GameServer()
+	/// <summary>Listens on that port, or on a free one for 0.</summary>
+	public GameServer(int port = 0)
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		if (port == 0)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+		}
+		this.port = port;
 		url = "http://127.0.0.1:" + port + "/";
 		listener.Prefixes.Add(url);
 		listener.Start();
@@ -38,6 +44,9 @@ public class GameServer : IDisposable
 	}
 
 	public void Dispose() { listener.Close(); }
+
+	/// <summary>The device token that the user of that email last sent.</summary>
+	public string DeviceToken(string email) { lock (users) return users.First(u => u.email == email).deviceToken; }
 
 	void OnRequest(IAsyncResult ar)
 	{

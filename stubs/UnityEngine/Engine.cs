@@ -104,7 +104,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Later(float seconds, Action action) { timers.Add(new KeyValuePair<double, Action>(time + seconds, action)); }
+		/// <summary>Runs the action once that many seconds of game time have passed.</summary>
+		public static void Later(float seconds, Action action) { timers.Add(new KeyValuePair<double, Action>(time + seconds, action)); }
 
 		internal static void Wake(GameObject go)
 		{

@@ -109,6 +109,7 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
+		static WWW() { client.DefaultRequestHeaders.ConnectionClose = true; }
 		public readonly string text = "", error;
 
 		public WWW(string url, WWWForm form)
