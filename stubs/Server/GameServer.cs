@@ -1,5 +1,6 @@
 // Stand-in for the game's web server: plain and in memory, on 127.0.0.1 at a free port. It answers
-// the pages that GameManager's URLs name, with the fields that the scripts post and read.
+// the pages that GameManager's URLs name, with the fields that the scripts post and read. A user's
+// day starts with one spin granted; each watched ad grants one more, up to 15 spins a day.
 using System;
 using System.Collections.Generic;
 using System.IO;

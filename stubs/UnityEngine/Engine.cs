@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's player loop: Awake, Start, coroutines, Invoke and delayed Destroy.
-// Engine is the part the host drives: it runs one frame, or frames for some seconds of game time.
+// Stand-in for the Unity engine's player loop: Awake, Start, Update, coroutines, Invoke and delayed
+// Destroy. Engine is the part the host drives: it runs one frame, or frames for some game seconds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,6 +46,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> starts = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<double, Action>> timers = new List<KeyValuePair<double, Action>>();
+		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		/// <summary>Builds a prefab: an object outside every scene, on which no Awake or Start runs.</summary>
 		public static GameObject Prefab(Func<GameObject> build)
@@ -90,6 +91,13 @@ namespace UnityEngine
 					if (routine != null) Run(m, routine);
 				}
 			}
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && !go.prefab && go.activeInHierarchy)
+					foreach (Component c in go.components.ToArray())
+					{
+						MonoBehaviour m = c as MonoBehaviour;
+						if (m != null && m.enabled && !starts.Contains(m)) Call(m, "Update");
+					}
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (c.owner.destroyed) c.done = true;
@@ -125,14 +133,17 @@ namespace UnityEngine
 		/// <summary>Calls a method without parameters by name, public or not; an exception is logged.</summary>
 		internal static object Call(object target, string method)
 		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			MethodInfo m;
+			string key = target.GetType() + "." + method;
+			if (!methods.TryGetValue(key, out m))
 			{
-				MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (m == null) continue;
-				try { return m.Invoke(target, null); }
-				catch (TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
+				for (Type t = target.GetType(); t != null && m == null; t = t.BaseType)
+					m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				methods[key] = m;
 			}
-			return null;
+			if (m == null) return null;
+			try { return m.Invoke(target, null); }
+			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
 		}
 
 		internal static Coroutine Run(MonoBehaviour owner, IEnumerator routine)

@@ -92,14 +92,11 @@ public abstract class UIItemSlot : MonoBehaviour
 	protected abstract InvGameItem observedItem { get; }
 	protected abstract InvGameItem Replace(InvGameItem item);
 
-	void Start() { ShowItem(); }
+	void Update() { if (label != null) label.text = observedItem != null ? observedItem.name : ""; }
 
 	/// <summary>Swaps the item in hand with the slot's.</summary>
 	void OnClick()
 	{
 		if (itemInHand != null || observedItem != null) itemInHand = Replace(itemInHand);
-		ShowItem();
 	}
-
-	void ShowItem() { if (label != null) label.text = observedItem != null ? observedItem.name : ""; }
 }
