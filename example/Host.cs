@@ -11,7 +11,6 @@ using Facebook.Unity;
 using Firebase.Messaging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Object = UnityEngine.Object;
 
 public class Host : IDisposable
 {
@@ -98,10 +97,13 @@ public class Host : IDisposable
 		return go;
 	}
 
-	static bool Shown(GameObject go)
+	static bool Shown(GameObject go) { return !Hidden(go) && (go.transform.parent == null || Shown(go.transform.parent.gameObject)); }
+
+	/// <summary>Inactive, or hidden by its tween.</summary>
+	static bool Hidden(GameObject go)
 	{
 		UITweener tween = go.GetComponent<UITweener>();
-		return go.activeSelf && (tween == null || tween.shown) && (go.transform.parent == null || Shown(go.transform.parent.gameObject));
+		return !go.activeSelf || (tween != null && !tween.shown);
 	}
 
 	void Show()
@@ -112,14 +114,13 @@ public class Host : IDisposable
 
 	static void Show(GameObject go, int depth)
 	{
-		UITweener tween = go.GetComponent<UITweener>();
-		if (!go.activeSelf || (tween != null && !tween.shown)) return;
+		if (Hidden(go)) return;
 		StringBuilder line = new StringBuilder(new string(' ', 2 * depth) + go.name);
 		if (go.GetComponent<UILabel>() != null) line.Append(" \"" + go.GetComponent<UILabel>().text + "\"");
 		if (go.GetComponent<UnityEngine.UI.Text>() != null) line.Append(" \"" + go.GetComponent<UnityEngine.UI.Text>().text + "\"");
 		if (go.GetComponent<UIInput>() != null) line.Append(" [" + go.GetComponent<UIInput>().value + "]");
 		if (go.GetComponent<UISprite>() != null && go.GetComponent<UISprite>().spriteName != "") line.Append(" <" + go.GetComponent<UISprite>().spriteName + ">");
-		if (tween != null) line.Append(" (shown)");
+		if (go.GetComponent<UITweener>() != null) line.Append(" (shown)");
 		if (go.GetComponent<SpinWheel>() != null || go.GetComponent<SpinWheelMonthly>() != null)
 			line.Append(" angle " + go.transform.eulerAngles.z.ToString("0", CultureInfo.InvariantCulture));
 		Console.WriteLine(line);

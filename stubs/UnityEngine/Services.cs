@@ -94,8 +94,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string identifier = "com.example.ringspin";
-		public static string lastURL;
-		public static void OpenURL(string url) { lastURL = url; Debug.Log("Open URL " + url); }
+		public static void OpenURL(string url) { Debug.Log("Open URL " + url); }
 	}
 
 	public class WWWForm
