@@ -79,6 +79,7 @@ public class Host : IDisposable
 				break;
 			case "version": RemoteSettings.values["VersionCode"] = int.Parse(rest); break;
 			case "scene": SceneManager.LoadScene(rest); break;
+			case "offline": server.Dispose(); break;
 			default: Console.WriteLine("unknown command: " + words[0]); return;
 		}
 		Engine.Frame();

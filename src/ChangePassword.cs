@@ -52,6 +52,11 @@ public class ChangePassword : MonoBehaviour {
 		yield return request;
 
 		JSONObject json = new JSONObject(request.text);
+		if (json.GetField("success") == null)
+		{
+			Loader.SetActive(false);
+			yield break;
+		}
 		bool result = json.GetField("success").b;
 
 		string message = string.Empty;
@@ -79,7 +84,7 @@ public class ChangePassword : MonoBehaviour {
 
 	public static bool IsValidPassword(string password)
     {
-        string patternPassword = @"^([a-zA-z0-9#!@-]{6,})$";
+        string patternPassword = @"^([a-zA-Z0-9#!@-]{6,})$";
 		return password != null && Regex.IsMatch(password, patternPassword);
     }
 }

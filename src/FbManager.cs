@@ -109,7 +109,7 @@ public class FbManager : MonoBehaviour {
     string lName = dict["last_name"].ToString();
     string name = fName + " " + lName;
     GameManager.FbUserName = name;
-    GameManager.EmailId = dict["email"].ToString();
+    GameManager.EmailId = dict.Contains("email") ? dict["email"].ToString() : string.Empty;
     GameManager.FacebookId = dict["id"].ToString();
     fbUserNameLabel.SetActive(true);
     fbUserNameLabel.GetComponent<UILabel>().text = GameManager.FbUserName;
@@ -132,7 +132,7 @@ public class FbManager : MonoBehaviour {
       yield break;
     }
     JSONObject json = new JSONObject (request.text);
-    if (request.error == null) {
+    if (request.error == null && json.GetField ("success").b) {
       GameManager.ResultPatten = json.GetField ("series").str;
 			try {
 				GameManager.UserId = (int)json.GetField ("userId").n;
@@ -154,6 +154,8 @@ public class FbManager : MonoBehaviour {
 			GameManager.MonthlyReward = json.GetField ("monthly").n;	
       GameManager.IsLogin = 1;
 			SceneManager.LoadScene ("GamePlay");
+    } else {
+      Loader.SetActive(false);
     }
   }
 
@@ -166,6 +168,10 @@ public class FbManager : MonoBehaviour {
     yield return request;
     print (request.text);
     JSONObject json = new JSONObject (request.text);
+    if (json.GetField ("success") == null) {
+      Loader.SetActive(false);
+      yield break;
+    }
     bool result = json.GetField ("success").b;
     string message = string.Empty;
     try {

@@ -40,6 +40,11 @@ public class LoginScript : MonoBehaviour
 		yield return request;
 
 		JSONObject json = new JSONObject(request.text);
+		if (json.GetField("success") == null)
+		{
+			Loader.SetActive(false);
+			yield break;
+		}
 
 		bool result = json.GetField("success").b;
 		string message = string.Empty;

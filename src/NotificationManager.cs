@@ -32,7 +32,8 @@ public class NotificationManager : MonoBehaviour
 	public void OnMessageReceived(object sender, MessageReceivedEventArgs e)
 	{
 		UnityEngine.Debug.Log("Received a new message from: " +e.Message.From);
-		showPopup (e.Message.Notification.Body);
+		if (e.Message.Notification != null)
+			showPopup (e.Message.Notification.Body);
 	}
 
 	public void showPopup(string body)

@@ -152,7 +152,7 @@ public class PaymentScript : MonoBehaviour
 			GameManager.payPalID = paypalID.value;
 			GameManager.payzaID = payzaID.value;
 			StartCoroutine(showMessage(json.GetField("message").str));
-		}else if (!json.GetField("success").b)
+		}else if (request.error == null && !json.GetField("success").b)
 		{
 			StartCoroutine(showMessage(json.GetField("msg").str));
 		}

@@ -333,7 +333,7 @@ public class SpinWheel : MonoBehaviour
                 GameObject.Find("ChangePassForm").GetComponent<TweenScale>().PlayForward();
             }
         }
-        else if (request.text.Equals(string.Empty))
+        else
         {
             m_Loader.GetComponent<TweenScale>().ResetToBeginning();
         }
@@ -361,7 +361,7 @@ public class SpinWheel : MonoBehaviour
         }
 
 
-        if (request.error == null)
+        if (request.error == null && result)
         {
             m_Loader.GetComponent<TweenScale>().ResetToBeginning();
             GameManager.RemainingSpin = (int)json.GetField("spin").n;

@@ -91,16 +91,20 @@ public class SpinWheelMonthly : MonoBehaviour {
         topMessageLebel.text = string.Empty;
 
 
-        if (json.GetField("success").b)
+        if (json.GetField("success") == null)
+        {
+            canMonthlySpin = false;
+        }
+        else if (json.GetField("success").b)
         {
             balanceAfterSpin = json.GetField("balance").n;
             canMonthlySpin = true;
-            topMessageLebel.text = json.GetField("message").str.Replace("\\/","\\");
+            topMessageLebel.text = json.GetField("message").str.Replace("\\/","/");
         }
         else
         {
 
-            topMessageLebel.text = json.GetField("message").str.Replace("\\/", "\\"); ;
+            topMessageLebel.text = json.GetField("message").str.Replace("\\/", "/"); ;
             canMonthlySpin = false;
         }
 

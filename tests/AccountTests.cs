@@ -19,6 +19,11 @@ public class AccountTests : GameTest
 		LogIn("ann", "secret1");
 		Assert.Contains("scene GamePlay", Screen());
 		Assert.Equal("ann", GameManager.FbUserName);
+		// Offline, the login at start and the form's each let their loader go.
+		Run("offline\nscene Home\nwait 0.1");
+		Assert.DoesNotContain("Loader", Screen());
+		LogIn("ann", "secret1");
+		Assert.DoesNotContain("Loader", Screen());
 	}
 
 	[Fact]
@@ -30,6 +35,9 @@ public class AccountTests : GameTest
 		Assert.Contains("scene GamePlay", Screen());
 		Assert.Equal("Bob Stone", GameManager.FbUserName);
 		Assert.Equal("1001", GameManager.FacebookId);
+		Run("click btnLogout\nfb 1004 Ida Moss\nclick btnFacebook\nwait 0.1");
+		Assert.Contains("scene GamePlay", Screen());
+		Assert.Equal("", GameManager.EmailId);
 	}
 
 	[Fact]
@@ -93,6 +101,8 @@ public class AccountTests : GameTest
 		Run("click btnLogout\nwait 3");
 		LogIn("fay", "newpass1");
 		Assert.Contains("scene GamePlay", Screen());
+		Run("wait 3\nclick btnChangePassword\ntype txtNewPassword newpass2\ntype txtConfirmPassword newpass2\noffline\nclick btnSubmitPassword\nwait 0.1");
+		Assert.DoesNotContain("PasswordLoader", Screen());
 	}
 
 	[Fact]

@@ -22,6 +22,8 @@ public class ScreenTests : GameTest
 		Assert.Contains("txtPaypal [ivy@pay.pal]", screen);
 		Assert.Contains("txtPayza [P-77]", screen);
 		Assert.Matches("HistoryRow\\(Clone\\)\\s+Date \"\\d{4}-\\d\\d-\\d\\d\"\\s+Details \"PayPal ivy@pay.pal\"\\s+Amount \"\\$ 2.00\"", screen);
+		Run("click btnEditPaypal\ntype txtPaypal ivy@pay.pal2\noffline\nclick btnEditPaypal\nwait 0.1");
+		Assert.DoesNotContain("PaymentLoader", Screen());
 	}
 
 	[Fact]

@@ -68,6 +68,8 @@ public class SpinTests : GameTest
 		Run("click MonthlyWheel\nwait 1");
 		Assert.False(Shown("MonthlyResult"));
 		Assert.Equal(0f, GameObject.Find("MonthlyWheel").transform.eulerAngles.z);
+		Run("click btnDaily\noffline\nclick btnMonthly\nwait 0.1");
+		Assert.DoesNotContain("MonthlyLoader", Screen());
 	}
 
 	[Fact]
@@ -78,5 +80,8 @@ public class SpinTests : GameTest
 		Spin("Blue");
 		Assert.Equal("0 Left", Text("SpinsLeft"));
 		Assert.True(Shown("btnGetMoreSpin"));
+		// A stored password that the server refuses, as after a change on another device.
+		GameManager.Password = "secret1";
+		Assert.DoesNotContain("Exception", Run("scene GamePlay\nwait 0.1"));
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK, a sign-in service: a login signs in the account that the host set
-// as the device's (none: the login is cancelled), and "/me" answers with that account. Each
+// as the device's (none: the login is cancelled), and "/me" answers with that account (with no email
+// field where it gives none, as when the email permission is declined). Each
 // answer comes at the next frame, as the service's answers come later.
 using System.Collections.Generic;
 using System.Text.Json;
@@ -30,7 +31,7 @@ namespace Facebook.Unity
 
 	public static class FB
 	{
-		/// <summary>The device's account (id, first name, last name, email), as the host set it.</summary>
+		/// <summary>The device's account (id, first name, last name, email if it gives one), as the host set it.</summary>
 		public static string[] deviceAccount;
 		public static bool IsInitialized;
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
@@ -60,7 +61,7 @@ namespace Facebook.Unity
 				me["id"] = deviceAccount[0];
 				me["first_name"] = deviceAccount[1];
 				me["last_name"] = deviceAccount[2];
-				me["email"] = deviceAccount[3];
+				if (deviceAccount.Length > 3) me["email"] = deviceAccount[3];
 			}
 			UnityEngine.Engine.Later(0, () => callback(new Result { RawResult = JsonSerializer.Serialize(me) }));
 		}

@@ -135,7 +135,7 @@ public class GameServer : IDisposable
 				return Reply(Today(u), "Your account is made");
 			case "userregister.php":
 				string facebookId = Field(form, "facebookId");
-				u = users.FirstOrDefault(x => facebookId != "" && x.facebookId == facebookId) ?? users.FirstOrDefault(x => x.email == email) ?? NewUser(username, email, "");
+				u = users.FirstOrDefault(x => facebookId != "" && x.facebookId == facebookId) ?? users.FirstOrDefault(x => email != "" && x.email == email) ?? NewUser(username, email, "");
 				u.facebookId = facebookId;
 				u.deviceToken = Field(form, "deviceToken");
 				return Reply(Today(u), "Welcome " + u.username);

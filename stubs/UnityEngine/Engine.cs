@@ -108,7 +108,8 @@ namespace UnityEngine
 			{
 				if (t.Key > time + 1e-6) continue;
 				timers.Remove(t);
-				t.Value();
+				try { t.Value(); }
+				catch (Exception e) { Debug.LogError(e); }
 			}
 		}
 
