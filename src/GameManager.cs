@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour
 		if(needPopupMessage)
 			return;
 		
-		GameObject popUpMessage = Instantiate(Resources.Load<GameObject>("prefabs/ui/PopUpMessage")) as GameObject;//Resources/prefabs/ui/
+		GameObject popUpMessage = Instantiate(Resources.Load<GameObject>("prefabs/ui/PopUpMessage"));//Resources/prefabs/ui/
 		popUpMessage.GetComponent<PopUpMessage>().SetText(msg);
 	}
 

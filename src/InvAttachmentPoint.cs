@@ -29,7 +29,7 @@ public class InvAttachmentPoint : MonoBehaviour
 			{
 				Transform t = transform;
 
-				myChild = (GameObject)Instantiate(myPrefab, t.position, t.rotation);
+				myChild = Instantiate(myPrefab, t.position, t.rotation);
 				Transform myTrans = myChild.transform;
 				// Parented and then reset, so the child sits exactly on the point whatever the
 				// prefab's own transform.

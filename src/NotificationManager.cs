@@ -38,7 +38,7 @@ public class NotificationManager : MonoBehaviour
 
 	public void showPopup(string body)
 	{
-		p = GameObject.Find("BgNotifcation").gameObject;
+		p = GameObject.Find("BgNotifcation");
 		p.transform.position = new Vector3(0,600,0);
 		p.GetComponent<TweenPosition> ().PlayForward ();
 		p.GetComponentsInChildren<UILabel> () [1].text = body;

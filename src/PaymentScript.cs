@@ -42,7 +42,7 @@ public class PaymentScript : MonoBehaviour
 
 			foreach(JSONObject transaction in json.GetField("history").list)
 			{
-				GameObject obj = Instantiate(historyPrefab) as GameObject;
+				GameObject obj = Instantiate(historyPrefab);
 				obj.transform.parent = historyGrid.transform;
 				obj.transform.localScale = Vector3.one;
 				obj.GetComponentsInChildren<UILabel>()[0].text = transaction.GetField("date").str;
@@ -199,7 +199,7 @@ public class PaymentScript : MonoBehaviour
 
 				foreach(JSONObject transaction in json.GetField("history").list)
 				{
-					GameObject obj = Instantiate(historyPrefab) as GameObject;
+					GameObject obj = Instantiate(historyPrefab);
 					obj.transform.parent = historyGrid.transform;
 					obj.transform.localScale = Vector3.one;
 					obj.GetComponentsInChildren<UILabel>()[0].text = transaction.GetField("date").str;

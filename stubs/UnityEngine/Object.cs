@@ -27,13 +27,13 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { if (obj) obj.Kill(); }
 		public static void Destroy(Object obj, float t) { Engine.Later(t, () => Destroy(obj)); }
-		public static Object Instantiate(Object original) { return Engine.Clone((GameObject)original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static T Instantiate<T>(T original) where T : Object { return (T)(Object)Engine.Clone((GameObject)(Object)original); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			GameObject go = Engine.Clone((GameObject)original);
+			GameObject go = Engine.Clone((GameObject)(Object)original);
 			go.transform.position = position;
 			go.transform.rotation = rotation;
-			return go;
+			return (T)(Object)go;
 		}
 		public static void DontDestroyOnLoad(Object target) { ((GameObject)target).kept = true; }
 	}
