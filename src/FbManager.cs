@@ -38,7 +38,6 @@ public class FbManager : MonoBehaviour {
 	
 	private IEnumerator checkIsOldUser() {
     string url = "http://game-api.example/qriket/Api/CheckUser.php";
-    string data = string.Empty;
     WWWForm form = new WWWForm();
     form.AddField ("email", GameManager.EmailId);
     WWW request = new WWW(url,form);
@@ -50,7 +49,6 @@ public class FbManager : MonoBehaviour {
     }
     JSONObject json = new JSONObject (request.text);
     if (json.GetField ("success").b) {
-      data = request.text;
       StartCoroutine(sendUserInfo());
     } else {
       print("no user found");

@@ -104,7 +104,7 @@ public class SpinWheelMonthly : MonoBehaviour {
         else
         {
 
-            topMessageLebel.text = json.GetField("message").str.Replace("\\/", "/"); ;
+            topMessageLebel.text = json.GetField("message").str.Replace("\\/", "/");
             canMonthlySpin = false;
         }
 
@@ -119,7 +119,6 @@ public class SpinWheelMonthly : MonoBehaviour {
 		{
             // Blocks further clicks until the spin finishes.
             gameObject.GetComponent<BoxCollider>().enabled = false;
-			UILabel LabelAmtWin = lblmsg.GetComponent<UILabel>();
 			// Int Range excludes the upper bound, so 8 to 10 full turns, lasting 7.2 to 9 seconds.
 			randomTime = Random.Range(8,11);
 			// Target angle of the reward slot, e.g. a reward of 2 gives -15 - 2 * 30 = -75
