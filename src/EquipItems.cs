@@ -16,7 +16,7 @@ public class EquipItems : MonoBehaviour
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
 
 			// Quality is drawn from 0 to 11; Range excludes the upper bound.
-			int max = 12;
+			int qualityLevels = 12;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
@@ -27,7 +27,7 @@ public class EquipItems : MonoBehaviour
 				if (bi != null)
 				{
 					InvGameItem item = new InvGameItem(idToEquip, bi);
-					item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, max);
+					item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, qualityLevels);
 					item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 					eq.Equip(item);
 				}

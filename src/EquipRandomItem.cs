@@ -17,14 +17,14 @@ public class EquipRandomItem : MonoBehaviour
 		if (items.Count == 0) return;
 
 		// Find a random index
-		int max = 12;
+		int qualityLevels = 12;
 		int idx = UnityEngine.Random.Range(0, items.Count);
 
 		// Create a new game item
 		InvBaseItem ib = items[idx];
 		// The list index is passed as the item ID.
 		InvGameItem item = new InvGameItem(idx, ib);
-		item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, max);
+		item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, qualityLevels);
 		item.itemLevel = NGUITools.RandomRange(ib.minItemLevel, ib.maxItemLevel);
 
 		// Equip this item

@@ -7,7 +7,7 @@ public class NotificationManager : MonoBehaviour
 
 	public GameObject m_NotificationPrefab;
 	private bool isShow = false;
-	private GameObject p;
+	private GameObject banner;
 	// method of the singleton design pattern
 	void Awake()
 	{
@@ -38,15 +38,15 @@ public class NotificationManager : MonoBehaviour
 
 	public void showPopup(string body)
 	{
-		p = GameObject.Find("BgNotifcation");
-		p.transform.position = new Vector3(0,600,0);
-		p.GetComponent<TweenPosition> ().PlayForward ();
-		p.GetComponentsInChildren<UILabel> () [1].text = body;
+		banner = GameObject.Find("BgNotifcation");
+		banner.transform.position = new Vector3(0,600,0);
+		banner.GetComponent<TweenPosition> ().PlayForward ();
+		banner.GetComponentsInChildren<UILabel> () [1].text = body;
 		Invoke ("hide", 3f);
 	}
 
 	public void hide()
 	{
-		p.GetComponent<TweenPosition> ().PlayReverse ();
+		banner.GetComponent<TweenPosition> ().PlayReverse ();
 	}
 }

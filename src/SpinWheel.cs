@@ -87,42 +87,42 @@ public class SpinWheel : MonoBehaviour
             if (isSpinning == false && pickColorButtonEventManager.GetPickColor() != '\0' && GameManager.NoOfSpin < 15)
             {
                 GameManager.isCheck = false;
-                char temp = pickColorButtonEventManager.GetPickColor();
+                char pickedColor = pickColorButtonEventManager.GetPickColor();
 
                 gameObject.GetComponent<BoxCollider>().enabled = false;
                 blueButton.GetComponent<BoxCollider>().enabled = false;
                 yallowButton.GetComponent<BoxCollider>().enabled = false;
 
-                UILabel lbl3 = lblmsg.GetComponent<UILabel>();
+                UILabel messageLabel = lblmsg.GetComponent<UILabel>();
                 resultPattenList = GameManager.ResultPatten.Split(',');
                 string res = resultPattenList[GameManager.NoOfSpin];
                 result = res[0];
                 randomTime = Random.Range(8, 11);
                 itemNumber = Random.Range(0, (prize.Count - 1));
 
-                if (temp == 'b' && result == 'W')
+                if (pickedColor == 'b' && result == 'W')
                 {
                     angleOfItem = -15;
                     winningPrice = GameManager.DailyReward;
-                    lbl3.text = "You Won";
+                    messageLabel.text = "You Won";
                 }
-                else if (temp == 'y' && result == 'W')
+                else if (pickedColor == 'y' && result == 'W')
                 {
                     angleOfItem = 15;
                     winningPrice = GameManager.DailyReward;
-                    lbl3.text = "You Won";
+                    messageLabel.text = "You Won";
                 }
-                else if (temp == 'b' && result == 'L')
+                else if (pickedColor == 'b' && result == 'L')
                 {
                     angleOfItem = 15;
                     winningPrice = 0;
-                    lbl3.text = "You didn't  win this time";
+                    messageLabel.text = "You didn't  win this time";
                 }
-                else if (temp == 'y' && result == 'L')
+                else if (pickedColor == 'y' && result == 'L')
                 {
                     angleOfItem = -15;
                     winningPrice = 0;
-                    lbl3.text = "You didn't  win this time";
+                    messageLabel.text = "You didn't  win this time";
                 }
 
                 maxAngle = 360 * randomTime + angleOfItem;
@@ -194,7 +194,7 @@ public class SpinWheel : MonoBehaviour
         lblAmountWin.GetComponent<UILabel>().text = "$ " + winningPrice.ToString("0.00");
         TweenPosition tweeenPos = messageDialog.GetComponent<TweenPosition>();
         tweeenPos.PlayForward();
-        float temp = Time.time;
+        float startTime = Time.time;
 
         WWWForm form = new WWWForm();
         string res = (result != 'W') ? "Loose" : "Win";
@@ -246,7 +246,7 @@ public class SpinWheel : MonoBehaviour
         amountWinMessages.SetActive(false);
         userInfoMessages.SetActive(true);
         transform.eulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
-        yield return new WaitUntil(() => Time.time - temp > 2);
+        yield return new WaitUntil(() => Time.time - startTime > 2);
         tweeenPos.PlayReverse();
         checkRatePopup();
     }
