@@ -31,7 +31,7 @@ public class AdManager : MonoBehaviour
 	{
 		WWWForm form = new WWWForm ();
 		form.AddField ("userId", GameManager.UserId);
-		WWW request = new WWW (GameManager.addSpin, form);
+		WWW request = new WWW (GameManager.addSpinURL, form);
 		yield return request;
 		JSONObject json = new JSONObject (request.text);
 

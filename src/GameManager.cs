@@ -27,9 +27,9 @@ public class GameManager : MonoBehaviour
 	public static string dailySpinURL = baseURL + "spin.php";
 	public static string monthlyRewardURL = baseURL + "getmonthlyreward.php";
 	public static string paymentInfoURL = baseURL + "payment.php";
-	public static string upadatPappalIdURL = baseURL + "updatepaypalid.php";
+	public static string updatePaypalIdURL = baseURL + "updatepaypalid.php";
 	public static string withdrawURL = baseURL + "withdraw.php";
-	public static string addSpin = baseURL + "addspin.php";
+	public static string addSpinURL = baseURL + "addspin.php";
 	public static string signupURL = baseURL + "userregister1.php";
 	public static string loginURL = baseURL + "login.php";
 	public static string forgetPassURL = baseURL + "ForgotPassword.php";

@@ -141,7 +141,7 @@ public class PaymentScript : MonoBehaviour
 		form.AddField ("userId", GameManager.UserId);
 		form.AddField ("paypalId", paypalID.value);
 		form.AddField ("payzaId", payzaID.value);
-		WWW request = new WWW (GameManager.upadatPappalIdURL, form);
+		WWW request = new WWW (GameManager.updatePaypalIdURL, form);
 		yield return request;
 		print (request.text);
 		JSONObject json = new JSONObject (request.text);
